@@ -66,5 +66,15 @@ public class ChallengeBoard : MonoBehaviour
 		scrollRect.verticalNormalizedPosition = 1f - position;
 	}
 
+	public void Show()
+	{
+		if (!initialized)
+		{
+			Init();
+			initialized = true;
+		}
+		canvasGroup.Show();
+	}
+
 	public void Hide() => canvasGroup.Hide();
 }

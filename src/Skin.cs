@@ -26,6 +26,8 @@ public class Skin
 
     public static int TotalCount { get { return conditions.Length; } }
 
+    public enum IdentifyNumber { IPad = 16 }
+
     public static string GetUnlockConditionMessage(int index)
     {
         return conditions[index];

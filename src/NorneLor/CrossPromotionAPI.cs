@@ -44,6 +44,6 @@ namespace NorneLor
 	{
 		public static string appId = "YOUR_APP_ID";
 		public static string baseUrl = "http://ads.promotion.example/api/";
-		public static string Url = baseUrl + "getads?appid=" + appId;
+		public static string Url => baseUrl + "getads?appid=" + appId;
 	}
 }
