@@ -11,6 +11,8 @@ using static Host.SceneKit;
 
 namespace Host
 {
+    using Skin = TalreLia.User.Skin;
+
     /// <summary>The example scenes of the two library parts that no scene of the game uses.</summary>
     public static class ExampleScenes
     {

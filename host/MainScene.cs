@@ -105,7 +105,7 @@ namespace Host
 
             var retry = Press("Retry", gameOver.transform, null, "RETRY");
             var skip = Press("Skip", gameOver.transform, null, "SKIP LEVEL");
-            var loadingIcon = Obj("RewardLoadingIcon", skip.transform);
+            var loadingIcon = Obj("RewardLoadingIcon", gameOver.transform);
             loadingIcon.Add<RewardLoadingIcon>().Set("image", loadingIcon.Add<Image>());
             var clearText = Label("ClearLevelText", gameClear.transform);
             var next = Press("Next", gameClear.transform, null, "NEXT");

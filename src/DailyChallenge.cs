@@ -15,8 +15,8 @@ public class DailyChallenge : MonoBehaviour
 
     /// <summary>
     /// Worked out from the date alone: Id counts the days since the epoch, the stage cycles through
-    /// Stages.Data, and the targets follow from that stage. The star hangs below the first upper bar,
-    /// where the swing passes.
+    /// Stages.Data, and the targets follow from that stage. The star hangs midway between the first
+    /// upper and the next lower bar, where the player flies after the first swing.
     /// </summary>
     public static ChallengeData TodayChallenge
     {
@@ -30,7 +30,7 @@ public class DailyChallenge : MonoBehaviour
                 StageId = stage.Id,
                 ClearSecond = 3f + stage.BarCount * 0.5f,
                 SmoothCount = Mathf.Max(1, stage.BarCount / 4),
-                StarPosition = new Vector3(stage.IntervalX + 5.5f - 0.7f, 1f),
+                StarPosition = new Vector3(1.5f * (stage.IntervalX + 5.5f) - 0.7f, 1f),
             };
         }
     }

@@ -54,21 +54,21 @@ namespace Tests
         public static bool Visible(string name) => Find(name) != null;
         public static string Text(string name) => Find(name)?.GetComponent<Text>().text;
         public static T Get<T>() where T : UnityEngine.Object => UnityEngine.Object.FindObjectOfType<T>();
-        public static Player Player => Get<Player>();
+        public static Player ThePlayer => Get<Player>();
 
         /// <summary>Lets the running player fall onto the goal, which is how a run ends in a clear.</summary>
         public static void DropOnGoal()
         {
-            Player.transform.position = Singletons.Instance.Goal.transform.position + new Vector3(0, 1.5f);
-            Player.GetComponent<Rigidbody2D>().velocity = Vector2.zero;
+            ThePlayer.transform.position = Singletons.Instance.Goal.transform.position + new Vector3(0, 1.5f);
+            ThePlayer.GetComponent<Rigidbody2D>().velocity = Vector2.zero;
             Engine.Frames(150);
         }
 
         /// <summary>Lets the running player fall to the ground.</summary>
         public static void Fall()
         {
-            Player.transform.position = new Vector3(1, -3);
-            Player.GetComponent<Rigidbody2D>().velocity = Vector2.zero;
+            ThePlayer.transform.position = new Vector3(1, -3);
+            ThePlayer.GetComponent<Rigidbody2D>().velocity = Vector2.zero;
             Engine.Frames(200);
         }
 
