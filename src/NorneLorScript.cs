@@ -45,10 +45,6 @@ public static class NorneLorScript
 
     public static void ShowVertical()
     {
-        if (!isAdLoaded)
-        {
-            return;
-        }
         var popup = UnityEngine.Object.FindObjectOfType<IconPopup>();
         popup.SetImage(NorneLorAPI.Instance.VerticalSprite, true);
         popup.ShowVerticalPopup(OpenCampaign);
@@ -56,10 +52,6 @@ public static class NorneLorScript
 
     public static void ShowVerticalGif()
     {
-        if (!isAdLoaded)
-        {
-            return;
-        }
         var popup = UnityEngine.Object.FindObjectOfType<IconPopup>();
         popup.SetGifImage(NorneLorAPI.Instance.VerticalGifUrl, true);
         popup.ShowVerticalGif(OpenCampaign);

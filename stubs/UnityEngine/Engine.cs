@@ -317,7 +317,7 @@ namespace UnityEngine
         }
 
         static bool IsSerialized(FieldInfo f) =>
-            !typeof(Delegate).IsAssignableFrom(f.FieldType) && !f.IsInitOnly && !f.IsNotSerialized &&
+            !typeof(Delegate).IsAssignableFrom(f.FieldType) && !f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute)) &&
             (f.IsPublic || f.IsDefined(typeof(SerializeField)));
 
         static object Remap(object value, Dictionary<Object, Object> map)
