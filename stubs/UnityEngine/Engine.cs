@@ -22,7 +22,6 @@ namespace UnityEngine
         /// <summary>Errors thrown by scripts: logged and kept, as the engine goes on after them.</summary>
         public static readonly List<Exception> Errors = new List<Exception>();
         public static bool QuitRequested { get; internal set; }
-        public static string ActiveScene { get; private set; }
 
         public static void RegisterScene(string name, Action build) { scenes[name] = build; }
 
@@ -46,7 +45,6 @@ namespace UnityEngine
         public static void LoadScene(string name)
         {
             foreach (var go in objects.Where(o => !o.transform.root.gameObject.keepOnLoad).ToArray()) DestroyNow(go);
-            ActiveScene = name;
             building = new List<GameObject>();
             try { scenes[name](); }
             finally

@@ -6,9 +6,7 @@ namespace UnityEngine
     public class Sprite : Object
     {
         public Texture2D texture { get; private set; }
-        public Rect rect { get; private set; }
-
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite { texture = texture, rect = rect, name = texture?.name };
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite { texture = texture, name = texture?.name };
     }
 
     public class Texture : Object
@@ -23,14 +21,11 @@ namespace UnityEngine
 
         public Texture2D(int width, int height) { this.width = width; this.height = height; }
 
-        /// <summary>Keeps the bytes; a PNG's size is read from its header.</summary>
+        /// <summary>Keeps the bytes; nothing is decoded.</summary>
         public bool LoadImage(byte[] bytes)
         {
             data = bytes;
-            if (bytes == null || bytes.Length < 24 || bytes[1] != 'P' || bytes[2] != 'N' || bytes[3] != 'G') return bytes != null && bytes.Length > 0;
-            width = (bytes[16] << 24) | (bytes[17] << 16) | (bytes[18] << 8) | bytes[19];
-            height = (bytes[20] << 24) | (bytes[21] << 16) | (bytes[22] << 8) | bytes[23];
-            return true;
+            return bytes != null && bytes.Length > 0;
         }
     }
 

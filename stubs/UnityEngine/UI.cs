@@ -50,7 +50,6 @@ namespace UnityEngine.EventSystems
     public class EventSystem : MonoBehaviour
     {
         public int pixelDragThreshold = 10;
-        public static EventSystem current => Object.FindObjectOfType<EventSystem>();
     }
 }
 
@@ -103,7 +102,6 @@ namespace UnityEngine.UI
     {
         public RectTransform content;
         public bool horizontal;
-        public bool vertical = true;
         public Vector2 normalizedPosition;
         public float verticalNormalizedPosition { get { return normalizedPosition.y; } set { normalizedPosition.y = value; } }
     }
