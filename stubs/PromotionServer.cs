@@ -1,9 +1,6 @@
 // Stand-in for the cross-promotion server: a loopback HTTP server answering
 // GET <base>getads?appid=ID with a campaign JSON and serving its blank placeholder images.
 using System;
-using System.Buffers.Binary;
-using System.IO;
-using System.IO.Compression;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
@@ -11,7 +8,15 @@ using System.Threading;
 
 public class PromotionServer
 {
-    private static readonly byte[] Png = BlankPng();
+    // PNG, 1x1, 8-bit RGBA, one transparent pixel.
+    private static readonly byte[] Png =
+    {
+        0x89, 0x50, 0x4E, 0x47, 0x0D, 0x0A, 0x1A, 0x0A, 0x00, 0x00, 0x00, 0x0D, 0x49, 0x48, 0x44, 0x52,
+        0x00, 0x00, 0x00, 0x01, 0x00, 0x00, 0x00, 0x01, 0x08, 0x06, 0x00, 0x00, 0x00, 0x1F, 0x15, 0xC4,
+        0x89, 0x00, 0x00, 0x00, 0x0B, 0x49, 0x44, 0x41, 0x54, 0x78, 0xDA, 0x63, 0x60, 0x00, 0x02, 0x00,
+        0x00, 0x05, 0x00, 0x01, 0xE9, 0xFA, 0xDC, 0xD8, 0x00, 0x00, 0x00, 0x00, 0x49, 0x45, 0x4E, 0x44,
+        0xAE, 0x42, 0x60, 0x82,
+    };
 
     // GIF89a, 1x1, two colours, colour 0 transparent, one pixel of colour 0.
     private static readonly byte[] Gif =
@@ -101,43 +106,5 @@ public class PromotionServer
             response.OutputStream.Write(body, 0, body.Length);
         }
         response.Close();
-    }
-
-    /// <summary>A 1x1 8-bit RGBA PNG holding one transparent pixel.</summary>
-    private static byte[] BlankPng()
-    {
-        var png = new MemoryStream();
-        png.Write(new byte[] { 137, 80, 78, 71, 13, 10, 26, 10 });
-        Chunk(png, "IHDR", new byte[] { 0, 0, 0, 1, 0, 0, 0, 1, 8, 6, 0, 0, 0 });
-        var pixels = new MemoryStream();
-        using (var zlib = new ZLibStream(pixels, CompressionLevel.Optimal, true))
-        {
-            zlib.Write(new byte[5]); // filter 0, then R, G, B, A of the pixel
-        }
-        Chunk(png, "IDAT", pixels.ToArray());
-        Chunk(png, "IEND", new byte[0]);
-        return png.ToArray();
-    }
-
-    private static void Chunk(Stream png, string name, byte[] data)
-    {
-        var number = new byte[4];
-        BinaryPrimitives.WriteInt32BigEndian(number, data.Length);
-        png.Write(number);
-        var typeAndData = new byte[4 + data.Length];
-        Encoding.ASCII.GetBytes(name).CopyTo(typeAndData, 0);
-        data.CopyTo(typeAndData, 4);
-        png.Write(typeAndData);
-        uint crc = 0xFFFFFFFF;
-        foreach (byte b in typeAndData)
-        {
-            crc ^= b;
-            for (int k = 0; k < 8; k++)
-            {
-                crc = (crc & 1) != 0 ? (crc >> 1) ^ 0xEDB88320 : crc >> 1;
-            }
-        }
-        BinaryPrimitives.WriteUInt32BigEndian(number, ~crc);
-        png.Write(number);
     }
 }
