@@ -52,13 +52,14 @@ namespace Host
             return go;
         }
 
+        /// <summary>Sent to the handler on the object, or on the nearest parent that has one.</summary>
         static void Pointer<T>(GameObject go, Action<T> send)
         {
             for (var t = go.transform; t != null; t = t.parent)
             {
-                var handlers = t.GetComponentsInChildren<T>().Where(h => ((Component)(object)h).gameObject == t.gameObject).ToList();
-                if (handlers.Count == 0) continue;
-                handlers.ForEach(send);
+                var handler = t.GetComponent<T>();
+                if (handler == null) continue;
+                send(handler);
                 return;
             }
         }
