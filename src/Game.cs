@@ -388,6 +388,7 @@ public class Game : MonoBehaviour
             {
                 var i = diff.First();
                 Singletons.Instance.ShowUnlockSkin(Skins[i], Skin.GetUnlockConditionMessage(i));
+                prevUnlocked.Add(i);
             }
         }
     }

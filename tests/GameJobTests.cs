@@ -71,8 +71,11 @@ namespace Tests
         [Fact]
         public void Clear_SavesProgressCelebratesAndGivesTheCrown()
         {
-            Play();
-            Run(ClearLevel1);
+            // The clear unlocks "Play 10 Games"; after its OK, the third crown at goal stop unlocks its own skin.
+            Play(() => { PlayerPrefs.SetInt("TotalPlayCount", 9); PlayerPrefs.SetInt("BestScore_50", 1); PlayerPrefs.SetInt("BestScore_51", 1); });
+            Run(ClearLevel1.Take(8).ToArray());
+            Run("frames 170", "tap OK", "frames 130");
+            Assert.Equal("Collect 3 Crowns", Text("UnlockText"));
             Assert.Equal("Level 1\nCLEARED!", Text("ClearLevelText"));
             Assert.True(Visible("ExcellentText"));
             Assert.Equal(1, StageScoreManager.Default.MaxClearStageID);
