@@ -59,9 +59,16 @@ namespace Host
             {
                 var handler = t.GetComponent<T>();
                 if (handler == null) continue;
-                send(handler);
+                Reporting(() => send(handler));
                 return;
             }
+        }
+
+        /// <summary>As the engine's event system: a handler's exception is reported, and the program goes on.</summary>
+        static void Reporting(Action handle)
+        {
+            try { handle(); }
+            catch (Exception e) { Engine.Report(e); }
         }
 
         public static void Tap(GameObject go)
@@ -70,7 +77,7 @@ namespace Host
             Pointer<IPointerDownHandler>(go, h => h.OnPointerDown(new PointerEventData()));
             Pointer<IPointerUpHandler>(go, h => h.OnPointerUp(new PointerEventData()));
             var button = go.GetComponent<Button>();
-            if (button != null && button.enabled && button.IsInteractable()) button.onClick.Invoke();
+            if (button != null && button.enabled && button.IsInteractable()) Reporting(button.onClick.Invoke);
         }
 
         public static void Hold(GameObject go, int frames)
@@ -85,9 +92,10 @@ namespace Host
         {
             foreach (var go in Engine.SceneObjects().Where(IsVisible))
             {
-                if (go.GetComponent<Text>() is Text t && t.enabled) output.WriteLine($"{go.name}: {t.text.Replace("\n", " / ")}");
+                if (go.GetComponent<Text>() is Text t && t.enabled && t.color.a > 0) output.WriteLine($"{go.name}: {t.text.Replace("\n", " / ")}");
                 if (go.GetComponent<Button>() is Button b && b.enabled) output.WriteLine($"[{go.name}]");
                 if (go.name.EndsWith("Gauge") && go.GetComponent<Image>() is Image i && i.enabled) output.WriteLine($"{go.name}: {i.fillAmount:0.00}");
+                if (go.name == "RewardLoadingIcon" && go.GetComponent<Image>().enabled) output.WriteLine($"{go.name}: turned {go.transform.eulerAngles.z:0}°");
             }
             var player = UnityEngine.Object.FindObjectOfType<Player>();
             if (player != null) output.WriteLine("Player at " + (Vector2)player.transform.position);

@@ -1,5 +1,6 @@
-// Stand-in for the ad and billing SDK (EasyMobile): ads "show" and complete at once; billing owns
-// nothing and every purchase fails unless test code sets InAppPurchasing.Paid.
+// Stand-in for the ad and billing SDK (EasyMobile): ads "show" and complete at once, a rewarded ad
+// takes 5 s of game time to load; billing owns nothing and every purchase fails unless test code
+// sets InAppPurchasing.Paid.
 using System;
 using UnityEngine;
 
@@ -25,13 +26,13 @@ namespace EasyMobile
     }
 
     /// <summary>
-    /// Ads are ready once the SDK is started. A rewarded ad is loaded again one second of game
-    /// time after each show; after RemoveAds no interstitial is ready.
+    /// Interstitials are ready once the SDK is started. A rewarded ad is loaded five seconds of game
+    /// time after the start and after each show; after RemoveAds no interstitial is ready.
     /// </summary>
     public static class Advertising
     {
         private const string AdRemovedKey = "EasyMobile.AdRemoved";
-        private const float RewardedReloadSeconds = 1f;
+        private const float RewardedLoadSeconds = 5f;
 
         private static float rewardedLoadedAt;
 
@@ -77,14 +78,14 @@ namespace EasyMobile
             {
                 return;
             }
-            rewardedLoadedAt = Time.time + RewardedReloadSeconds;
+            rewardedLoadedAt = Time.time + RewardedLoadSeconds;
             Debug.Log("Rewarded ad shown");
             RewardedAdCompleted?.Invoke("Rewarded");
         }
 
         internal static void LoadAds()
         {
-            rewardedLoadedAt = Time.time;
+            rewardedLoadedAt = Time.time + RewardedLoadSeconds;
         }
 
         public static void HideBannerAd()

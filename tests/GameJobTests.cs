@@ -104,7 +104,7 @@ namespace Tests
             Assert.Equal(10, PlayerPrefs.GetInt("TotalPlayCount"));
             Assert.Equal(1, PlayerPrefs.GetInt("FailCount_1"));
             Assert.Equal("Play 10 Games", Text("UnlockText"));
-            Run("tap Retry", "frames 3");
+            Run("frames 300", "tap Retry", "frames 3");
             Fall();
             Assert.True(Visible("Skip"));
         }
@@ -117,7 +117,7 @@ namespace Tests
             {
                 Play(() => PlayerPrefs.SetInt("MaxClearStageID", 2));
                 Fall();
-                Run("tap Retry", "frames 3");
+                Run("frames 300", "tap Retry", "frames 3");
                 Assert.Equal(1, interstitials);
                 Fall();
                 Run("tap Skip", "frames 3");
@@ -264,15 +264,16 @@ namespace Tests
         {
             Play();
             Fall();
+            // Two quick failures: the video started with the game is not loaded yet (5 s), so no Skip.
             Run("tap Retry", "frames 3");
-            Fall();
+            Fall(60);
             var icon = Find("RewardLoadingIcon");
-            Assert.False(icon.GetComponent<Image>().enabled);
-            AdManager.Instance.ShowRewardBasedVideo(onSuccess: r => { }, onFailure: e => { });
-            Run("frames 40");
+            Assert.False(Visible("Skip"));
             Assert.True(icon.GetComponent<Image>().enabled);
-            Assert.NotEqual(0, icon.transform.eulerAngles.z);
-            Run("frames 40");
+            var angle = icon.transform.eulerAngles.z;
+            Run("frames 1");
+            Assert.NotEqual(angle, icon.transform.eulerAngles.z);
+            Run("frames 20");
             Assert.False(icon.GetComponent<Image>().enabled);
         }
     }

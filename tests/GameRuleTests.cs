@@ -150,7 +150,7 @@ namespace Tests
         }
 
         [Fact]
-        public void SkipIsNotOfferedForAClearedLevelOrWithoutALoadedVideo()
+        public void SkipIsNotOfferedForAClearedLevel()
         {
             Play(() =>
             {
@@ -158,16 +158,10 @@ namespace Tests
                 Game.CurrentLevel = 2;
             });
             Fall();
-            Run("tap Retry", "frames 3");
+            Run("frames 300", "tap Retry", "frames 3");
             Fall();
             Assert.True(Visible("Retry"));
-            Assert.False(Visible("Skip"));
-
-            Play();
-            Fall();
-            Run("tap Retry", "frames 3");
-            AdManager.Instance.ShowRewardBasedVideo(onSuccess: r => { }, onFailure: e => { });
-            Fall();
+            Assert.True(AdManager.Instance.IsRewardBasedVideoLoaded());
             Assert.False(Visible("Skip"));
         }
 

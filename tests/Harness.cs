@@ -64,12 +64,12 @@ namespace Tests
             Engine.Frames(150);
         }
 
-        /// <summary>Lets the running player fall to the ground.</summary>
-        public static void Fall()
+        /// <summary>Lets the running player fall to the ground (about a second) and waits there.</summary>
+        public static void Fall(int frames = 200)
         {
             ThePlayer.transform.position = new Vector3(1, -3);
             ThePlayer.GetComponent<Rigidbody2D>().velocity = Vector2.zero;
-            Engine.Frames(200);
+            Engine.Frames(frames);
         }
 
         public static object Field(object target, string name) =>

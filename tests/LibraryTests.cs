@@ -178,6 +178,7 @@ namespace Tests
         public void AdsFailWithReasonsAndSucceedNextFrame()
         {
             H.Start();
+            H.Run("frames 300");
             var ads = AdManager.Instance;
             var log = new List<string>();
             ads.ShowRewardBasedVideo(p => log.Add("reward " + p), r => log.Add("fail"));
@@ -186,7 +187,7 @@ namespace Tests
             Assert.Equal(new[] { "reward Rewarded" }, log);
             ads.ShowRewardBasedVideo(p => log.Add("reward again"), r => log.Add("fail " + r));
             Assert.StartsWith("fail ", log.Last());
-            H.Run("frames 58");
+            H.Run("frames 298");
             Assert.False(ads.IsRewardBasedVideoLoaded());
             H.Run("frames 2");
             Assert.True(ads.IsRewardBasedVideoLoaded());
