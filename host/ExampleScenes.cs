@@ -36,6 +36,7 @@ namespace Host
             var dialog = Obj("SkinDialog", t).Add<SkinSelectorDialog>();
             dialog.Set("thumbnail", Picture("DialogThumbnail", dialog.transform)).Set("label", Label("DialogText", dialog.transform))
                 .Set("gauge", MakeGauge("DialogGauge", dialog.transform));
+            Press("CloseDialog", dialog.transform, dialog.Hide, "CLOSE");
             var scroll = Obj("Scroll", t).Add<ScrollRect>();
             selector.Set("skinGroupsContent", Obj("Groups", t).Add<RectTransform>()).Set("skinGroupItemprefab", groupItem)
                 .Set("skinsContent", Obj("Skins", scroll.transform).Add<RectTransform>()).Set("skinItemPrefab", skinItem)
@@ -43,6 +44,7 @@ namespace Host
                 .Set("achievementText", Label("AchievementText", t));
             Press("Return", t, selector.OnClickReturnButton, "RETURN");
             Press("ShowSkins", canvas, selector.Show, "SKINS");
+            selector.Hide();
         }
 
         static SkinGroup Group(string name, int freeId, int lockedId)
@@ -91,6 +93,7 @@ namespace Host
             popup.verticalImage = Picture("VerticalImage", popup.Vertical.transform);
             popup.VerticalGif = Obj("VerticalGif", popup.transform);
             popup.verticalImageGif = popup.VerticalGif.Add<AnimatedGifPlayer>();
+            Press("CloseGif", popup.VerticalGif.transform, popup.HideVerticalGif, "CLOSE");
             foreach (var part in new[] { popup.VerticalPopup, popup.Vertical, popup.VerticalGif }) part.SetActive(false);
         }
     }
