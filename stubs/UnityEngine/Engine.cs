@@ -123,7 +123,7 @@ namespace UnityEngine
             catch (TargetInvocationException e) { Report(e.InnerException); return null; }
         }
 
-        internal static void Report(Exception e)
+        public static void Report(Exception e)
         {
             Errors.Add(e);
             Console.Error.WriteLine("Exception: " + e);
