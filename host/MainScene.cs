@@ -143,7 +143,7 @@ namespace Host
             singletons.gameManager = gm;
             singletons.Set("canvas", canvas).Set("tutorialCanvasPrefab", MakeTutorial(pt))
                 .Set("dailyChallengePrefab", MakeDailyChallenge(pt)).Set("noAdsDialogPrefab", MakeNoAds(pt))
-                .Set("challengeBoardPrefab", MakeBoard(pt, gm)).Set("challengeResultPrefab", MakeResult(pt, gm))
+                .Set("challengeBoardPrefab", MakeBoard(pt)).Set("challengeResultPrefab", MakeResult(pt, gm))
                 .Set("skinWindowPrefab", MakeSkinWindow(pt)).Set("unlockDialogPrefab", MakeUnlockDialog(pt))
                 .Set("collectCrownCanvasPrefab", collect);
         }
@@ -233,7 +233,7 @@ namespace Host
             return dialog;
         }
 
-        static ChallengeBoard MakeBoard(Transform parent, Game game)
+        static ChallengeBoard MakeBoard(Transform parent)
         {
             var box = Obj("ChallengeBox", parent);
             var button = box.Add<Button>();
