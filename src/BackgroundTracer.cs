@@ -17,8 +17,8 @@ public class BackgroundTracer : MonoBehaviour
 	{
 		newPos = pos;
 		// The x offset from the start position is scaled by 0.8. For example, with a start x of 2
-		// and the camera at 12, x = 8.
-		newPos.x = (Camera.main.transform.position.x - pos.x)
+		// and the camera at 12, x = 10.
+		newPos.x += (Camera.main.transform.position.x - pos.x)
 		* 0.8f;
 		transform.position = newPos;
 	}

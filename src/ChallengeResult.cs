@@ -114,7 +114,7 @@ public class ChallengeResult : MonoBehaviour {
 	IEnumerator Blink(Image star) {
 		SoundManager.Instance.GetStar.Play();
 
-		var scaleStart = transform.localScale;
+		var scaleStart = star.transform.localScale;
 		var scaleEnd = scaleStart * 2.5f;
 
 		yield return LerpUtil.Lerp(0.2f, (t) => {
