@@ -127,12 +127,12 @@ namespace Tests
             Assert.True(TalreLia.IOUtility.PlayerPrefs.LoadEncryptedBool("C", true));
         }
 
-        [Fact] // type switches: notifications share one combined check; UnityVibrate ignores type flags
+        [Fact] // type switches: each notification type has its own flag; UnityVibrate ignores type flags
         public void VibrationTypeSwitches()
         {
             H.Start();
             var vm = VibrationManager.Instance.Set("notificationSuccess", false);
-            Assert.True(vm.Vibrate(V.NotificationSuccess));
+            Assert.False(vm.Vibrate(V.NotificationSuccess));
             Assert.Equal(0, Buzzes());
             Assert.True(vm.Vibrate(V.NotificationWarning));
             Assert.EndsWith(".vibrate(0,15,120,15, -1)", AndroidJavaObject.Calls.Last());

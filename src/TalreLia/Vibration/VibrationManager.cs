@@ -164,8 +164,7 @@ namespace TalreLia.Vibration
         }
 
         /// <summary>
-        /// Maps each type to its inspector flag. The three notification types share one combined
-        /// check.
+        /// Maps each type to its inspector flag.
         /// </summary>
         private bool IsSetType(VibrationType type)
         {
@@ -190,9 +189,15 @@ namespace TalreLia.Vibration
                     break;
 
                 case VibrationType.NotificationSuccess:
+                    isSet = notificationSuccess;
+                    break;
+
                 case VibrationType.NotificationWarning:
+                    isSet = notificationWarning;
+                    break;
+
                 case VibrationType.NotificationFailure:
-                    isSet = (notificationSuccess || notificationWarning || notificationFailure);
+                    isSet = notificationFailure;
                     break;
 
                 case VibrationType.UnityVibrate:

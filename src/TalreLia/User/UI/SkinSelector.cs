@@ -198,7 +198,7 @@ namespace TalreLia.User.UI
                 }
                 else
                 {
-                    pos = new Vector2(0f, -normalized);
+                    pos = new Vector2(0f, 1f - normalized);
                 }
                 scroll.normalizedPosition = pos;
             }
