@@ -204,18 +204,18 @@ public class Game : MonoBehaviour
 
     StageData CreateRandomStage(int currentLevel)
     {
-        // Integer Range excludes its maximum, so length is even, from 16 to 26.
-        int length = UnityEngine.Random.Range(8, 14) * 2;
-        float initialNeedle = UnityEngine.Random.Range(-1.3f, 1.5f);
-        float extendSpeed = UnityEngine.Random.Range(0, 0.5f);
-        float openAngle = UnityEngine.Random.Range(0, 1.5f);
+        // Integer Range excludes its maximum, so barCount is even, from 16 to 26.
+        int barCount = UnityEngine.Random.Range(8, 14) * 2;
+        float intervalX = UnityEngine.Random.Range(-1.3f, 1.5f);
+        float randomRangeX = UnityEngine.Random.Range(0, 0.5f);
+        float randomRangeY = UnityEngine.Random.Range(0, 1.5f);
         float rotationZ = UnityEngine.Random.Range(-1.5f, 1.5f);
 
         // The random draw has already been consumed, so the later values keep the same seeded
         // sequence.
-        if (currentLevel == 152) extendSpeed = 0.1f;
+        if (currentLevel == 152) randomRangeX = 0.1f;
 
-        return new StageData(currentLevel, length, initialNeedle, extendSpeed, openAngle, 0, rotationZ, string.Empty);
+        return new StageData(currentLevel, barCount, intervalX, randomRangeX, randomRangeY, 0, rotationZ, string.Empty);
     }
     #endregion
     
@@ -532,14 +532,14 @@ public class Game : MonoBehaviour
 
     public void Retry()
     {
-        DisasbleButtons();
+        DisableButtons();
         GameDecider.NextGame = GameType.Normal;
         ReloadScene();
     }
 
     public void RetryWithInterstitial30Per()
     {
-        DisasbleButtons();
+        DisableButtons();
         sceneLoadCanvas.Show();
 
         LerpUtil.Delay1FrameStart(this, () => 
@@ -568,7 +568,7 @@ public class Game : MonoBehaviour
 
     #region Free Crown, Stage
 
-    void DisasbleButtons()
+    void DisableButtons()
     {
         skipLevelButton.interactable = false;
         retryButton.interactable = false;
@@ -632,7 +632,7 @@ public class Game : MonoBehaviour
 
     public void GoToHome()
     {
-        DisasbleButtons();
+        DisableButtons();
         sceneLoadCanvas.Show();
         IsSceneLoading = true;
 
@@ -658,7 +658,7 @@ public class Game : MonoBehaviour
         GameDecider.NextGame = GameType.Home;
         ContinuousFailed = 0;
 
-        DisasbleButtons();
+        DisableButtons();
         // A challenge set CurrentLevel to its stage id, so it is recomputed from saved progress.
         if (CurrentGame == GameType.Challenge)
             SetMaxClearedLevel();
