@@ -99,11 +99,10 @@ public class ObstacleMaker : MonoBehaviour
 			// Even indices are lower bars at y -4 with their CatchPoint disabled. Odd indices are
 			// upper bars at y 5.
 			bool isUpper = i % 2 != 0;
-			float offsetX = 0f;
 			float y = (!isUpper) ? -4f : 5f;
-			offsetX += UnityEngine.Random.Range(-stage.RandomRangeX, stage.RandomRangeX);
+			float offsetX = UnityEngine.Random.Range(-stage.RandomRangeX, stage.RandomRangeX);
 			y += UnityEngine.Random.Range(-stage.RandomRangeY, stage.RandomRangeY);
-			Vector3 position = new Vector3((float)i * spacing + -0.7f + offsetX, y);
+			Vector3 position = new Vector3(i * spacing - 0.7f + offsetX, y);
 			this.obstacles[i] = UnityEngine.Object.Instantiate<Obstacle>(this.obstaclePrefab, position, Quaternion.identity, base.transform);
 			this.obstacles[i].GetComponent<SpriteRenderer>().color = color;
 			if (!isUpper)
@@ -117,7 +116,7 @@ public class ObstacleMaker : MonoBehaviour
 			}
 		}
 		// Placed where bar index BarCount would be, plus 3.3 and GoalDiffX.
-		Vector3 goalPosition = new Vector3((float)stage.BarCount * spacing + 3.3f + stage.GoalDiffX, -1f);
+		Vector3 goalPosition = new Vector3(stage.BarCount * spacing + 3.3f + stage.GoalDiffX, -1f);
 		Singletons.Instance.Goal = UnityEngine.Object.Instantiate<GameObject>(this.goalPrefab, goalPosition, Quaternion.identity).GetComponent<Goal>();
 		// Stages 11, 21 and 31 each get an extra goal with its own unlock key. Only stage 21
 		// changes its y from -1.
@@ -125,20 +124,20 @@ public class ObstacleMaker : MonoBehaviour
 		{
 			goalPosition.x = -12.5f;
 			AnotherGoal anotherGoal = UnityEngine.Object.Instantiate<AnotherGoal>(this.anotherGoalPrefab, goalPosition, Quaternion.identity);
-			anotherGoal.UnlockKey = "AnotherGoal11";
+			anotherGoal.UnlockKey = Skin.AnotherGoal11Key;
 		}
 		if (stage.Id == 21)
 		{
 			goalPosition.x = 4.7f;
 			goalPosition.y = -14f;
-			AnotherGoal anotherGoal2 = UnityEngine.Object.Instantiate<AnotherGoal>(this.anotherGoalPrefab, goalPosition, Quaternion.identity);
-			anotherGoal2.UnlockKey = "AnotherGoal21";
+			AnotherGoal anotherGoal = UnityEngine.Object.Instantiate<AnotherGoal>(this.anotherGoalPrefab, goalPosition, Quaternion.identity);
+			anotherGoal.UnlockKey = Skin.AnotherGoal21Key;
 		}
 		if (stage.Id == 31)
 		{
 			goalPosition.x = 251f;
-			AnotherGoal anotherGoal3 = UnityEngine.Object.Instantiate<AnotherGoal>(this.anotherGoalPrefab, goalPosition, Quaternion.identity);
-			anotherGoal3.UnlockKey = "AnotherGoal31";
+			AnotherGoal anotherGoal = UnityEngine.Object.Instantiate<AnotherGoal>(this.anotherGoalPrefab, goalPosition, Quaternion.identity);
+			anotherGoal.UnlockKey = Skin.AnotherGoal31Key;
 		}
 		// Stage ids cycle through the coordinator's entries. Example: Length 10 and Id 11 give
 		// index 0.
