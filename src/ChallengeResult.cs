@@ -105,8 +105,8 @@ public class ChallengeResult : MonoBehaviour {
 			yield return Blink(star3);
 		}
 
-		if(changed && data.IsComplete && PlayerPrefs.GetInt("Get3Stars", 0) == 0) {
-			PlayerPrefs.SetInt("Get3Stars", 1);
+		if(changed && data.IsComplete && PlayerPrefs.GetInt(Skin.Get3StarsKey, 0) == 0) {
+			PlayerPrefs.SetInt(Skin.Get3StarsKey, 1);
 			OnDailyUnlock();
 		}
 	}

@@ -32,7 +32,7 @@ public class TapToStart : MonoBehaviour
 	{
 		if (Stages.IsExtraStage(level))
 		{
-			levelText.text = $"Extra {level - 100}";
+			levelText.text = $"Extra {level - Stages.Data.Length}";
 		}
 		else
 		{
