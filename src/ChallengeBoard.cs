@@ -31,13 +31,13 @@ public class ChallengeBoard : MonoBehaviour
 			// With MaxClearStageID 5, stages 1–5 show cleared, 6 is playable, and 7 onward are
 			// disabled.
 			var isCleared = StageScoreManager.Default.MaxClearStageID >= id;
-			var fs = StageScoreManager.Default.MaxClearStageID < (id - 1);
+			var isDisabled = StageScoreManager.Default.MaxClearStageID < (id - 1);
 			// id is a fresh local in each iteration, so each button loads its own level.
 			challenge.Init(id.ToString(), () =>
 			{
 				Game.CurrentLevel = id;
 				SceneManager.LoadScene("Main");
-			}, isCleared, fs, Crown.IsCrowned(data.Id));
+			}, isCleared, isDisabled, Crown.IsCrowned(data.Id));
 		}
 
 		// Adding Extra Stage
@@ -61,8 +61,8 @@ public class ChallengeBoard : MonoBehaviour
 		var maxClearID = StageScoreManager.Default.MaxClearStageID;
 		// Rows hold 4 boxes, so 9 rounds down to 8. The scroll value is 1 at the top, hence 1
 		// minus the fraction.
-		var maxClearRowIndexd = (maxClearID / 4) * 4;
-		var position = (float)maxClearRowIndexd / Stages.Data.Length;
+		var maxClearRowIndex = (maxClearID / 4) * 4;
+		var position = (float)maxClearRowIndex / Stages.Data.Length;
 		scrollRect.verticalNormalizedPosition = 1f - position;
 	}
 

@@ -5,10 +5,10 @@ using UnityEngine;
 /// </summary>
 internal class NegativeButtonListner : AndroidJavaProxy
 {
-    AndroidBackButton p;
-    public NegativeButtonListner(AndroidBackButton d) : base("android.content.DialogInterface$OnClickListener")
+    AndroidBackButton backButton;
+    public NegativeButtonListner(AndroidBackButton backButton) : base("android.content.DialogInterface$OnClickListener")
     {
-        p = d;
+        this.backButton = backButton;
     }
     /// <summary>
     /// The name and parameters must match the Java interface method for AndroidJavaProxy to
@@ -16,6 +16,6 @@ internal class NegativeButtonListner : AndroidJavaProxy
     /// </summary>
     public void onClick(AndroidJavaObject obj, int value)
     {
-        p.isExistAlert = false;
+        backButton.isExistAlert = false;
     }
 }

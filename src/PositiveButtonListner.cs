@@ -2,11 +2,11 @@ using UnityEngine;
 
 internal class PositiveButtonListner : AndroidJavaProxy
 {
-    private AndroidBackButton p;
-    public PositiveButtonListner(AndroidBackButton d) : base("android.content.DialogInterface$OnClickListener") { p = d; }
+    private AndroidBackButton backButton;
+    public PositiveButtonListner(AndroidBackButton backButton) : base("android.content.DialogInterface$OnClickListener") { this.backButton = backButton; }
 
     public void onClick(AndroidJavaObject obj, int value)
     {
-        p.NeedQuit = true;
+        backButton.NeedQuit = true;
     }
 }

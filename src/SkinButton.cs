@@ -12,7 +12,7 @@ public class SkinButton : MonoBehaviour
 
 	Color defaultButtonColor;
 
-	internal void Init(bool unlocked, Sprite sprite, float v, System.Action onClick)
+	internal void Init(bool unlocked, Sprite sprite, float progress, System.Action onClick)
 	{
 		// ボタンの色
 		defaultButtonColor = button.image.color;
@@ -32,13 +32,13 @@ public class SkinButton : MonoBehaviour
 		}
 		else
 		{
-			progressGauge.fillAmount = v;
+			progressGauge.fillAmount = progress;
 		}
 	}
 
-	internal void SetSelected(bool b)
+	internal void SetSelected(bool selected)
 	{
-		wakuImage.enabled = b;
+		wakuImage.enabled = selected;
 	}
 
 	internal void Flash()
