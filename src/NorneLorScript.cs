@@ -9,7 +9,7 @@ public static class NorneLorScript
     public static bool isAdLoaded { get; private set; }
 
     public static event Action<Sprite> OnVerticalLoaded;
-    public static event Action OnVerticalGifLoaed;
+    public static event Action OnVerticalGifLoaded;
 
     public static void LoadAd()
     {
@@ -24,9 +24,9 @@ public static class NorneLorScript
         {
             OnVerticalLoaded(api.VerticalSprite);
         }
-        if (api.isHaveGifVertical && OnVerticalGifLoaed != null)
+        if (api.isHaveGifVertical && OnVerticalGifLoaded != null)
         {
-            OnVerticalGifLoaed();
+            OnVerticalGifLoaded();
         }
     }
 

@@ -19,12 +19,12 @@ public class TestAD : MonoBehaviour {
 			Icon.gameObject.SetActive(true);
 			NorneLorScript.ShowVerticalGif (Icon.GetComponent<OldMoatGames.AnimatedGifPlayer> (), Icon);
 		}
-		NorneLorScript.OnVerticalGifLoaed += NorneLorScript_OnIconLoaded;
+		NorneLorScript.OnVerticalGifLoaded += NorneLorScript_OnIconLoaded;
 		NorneLorScript.OnVerticalLoaded += NorneLorScript_OnVerticalLoaded;
 	}
 
 	void OnDisable () {
-		NorneLorScript.OnVerticalGifLoaed -= NorneLorScript_OnIconLoaded;
+		NorneLorScript.OnVerticalGifLoaded -= NorneLorScript_OnIconLoaded;
 		NorneLorScript.OnVerticalLoaded -= NorneLorScript_OnVerticalLoaded;
 	}
 
