@@ -28,7 +28,7 @@ namespace Tests
             for (int i = 0; i < 100 && !H.Visible("Icon"); i++) H.Run("frames 1");
         }
 
-        [Fact] // 15: a type reaches the vibrator unless its flag is off or vibration is switched off (saved encrypted)
+        [Fact] // a type reaches the vibrator unless its flag is off or vibration is switched off (saved encrypted)
         public void VibrationReachesTheVibratorUnlessSwitchedOff()
         {
             H.Start();
@@ -47,7 +47,7 @@ namespace Tests
             Assert.Equal(0, Buzzes());
         }
 
-        [Fact] // 16: tabs, the first group's skins, gauge, dialog for a locked tap and a long press, selecting a free skin
+        [Fact] // tabs, the first group's skins, gauge, dialog for a locked tap and a long press, selecting a free skin
         public void SkinSelectorShowsGroupsDialogAndSelects()
         {
             H.Start("Skins", () => PlayerPrefs.SetInt("ExampleGames", 2));
@@ -74,7 +74,7 @@ namespace Tests
             Assert.Equal(Color.green, Background("SkinItem(Clone)"));
         }
 
-        [Fact] // 17: the campaign loads onto the icon, a tap opens its url, and so does the popup's Play
+        [Fact] // the campaign loads onto the icon, a tap opens its url, and so does the popup's Play
         public void PromotionShowsTheCampaignAndOpensItsUrl()
         {
             LoadPromo();
@@ -96,7 +96,7 @@ namespace Tests
             Assert.Empty(Engine.Errors);
         }
 
-        [Fact] // 18: one started instance per key and per key and secret, kept across loads
+        [Fact] // one started instance per key and per key and secret, kept across loads
         public void TenjinKeepsOneStartedInstancePerKey()
         {
             H.Start();
@@ -174,7 +174,7 @@ namespace Tests
             Assert.True(skin.IsAvailable());
         }
 
-        [Fact] // ads: success on the next frame; the rewarded ad reloads after 1 s; no interstitial once ads are removed
+        [Fact] // ads: success on the next frame; the rewarded ad reloads after 5 s; no interstitial once ads are removed
         public void AdsFailWithReasonsAndSucceedNextFrame()
         {
             H.Start();
