@@ -80,7 +80,7 @@ public class Player : MonoBehaviour
     {
         Goal goal = FindObjectOfType<Goal>();
 
-        float endTime = Time.time + 0.5f;
+        float deadline = Time.time + 0.5f;
         Vector3 diff;
         do
         {
@@ -89,7 +89,7 @@ public class Player : MonoBehaviour
             rigid.velocity = diff * 2.5f;
 
             yield return null;
-        } while (diff.x > 0.1f && Time.time < endTime);
+        } while (diff.x > 0.1f && Time.time < deadline);
 
         rigid.velocity = Vector2.zero;
         rigid.angularVelocity = 0;
