@@ -4,7 +4,7 @@ using UnityEngine.UI;
 public class TestAD : MonoBehaviour {
 	public Button Icon;
     
-	void NorneLorScript_OnIconLoaded () {
+	void NorneLorScript_OnVerticalGifLoaded () {
 		Icon.gameObject.SetActive (true);
 		NorneLorScript.ShowVerticalGif (Icon.GetComponent<OldMoatGames.AnimatedGifPlayer> (), Icon);
 	}
@@ -19,12 +19,12 @@ public class TestAD : MonoBehaviour {
 			Icon.gameObject.SetActive(true);
 			NorneLorScript.ShowVerticalGif (Icon.GetComponent<OldMoatGames.AnimatedGifPlayer> (), Icon);
 		}
-		NorneLorScript.OnVerticalGifLoaded += NorneLorScript_OnIconLoaded;
+		NorneLorScript.OnVerticalGifLoaded += NorneLorScript_OnVerticalGifLoaded;
 		NorneLorScript.OnVerticalLoaded += NorneLorScript_OnVerticalLoaded;
 	}
 
 	void OnDisable () {
-		NorneLorScript.OnVerticalGifLoaded -= NorneLorScript_OnIconLoaded;
+		NorneLorScript.OnVerticalGifLoaded -= NorneLorScript_OnVerticalGifLoaded;
 		NorneLorScript.OnVerticalLoaded -= NorneLorScript_OnVerticalLoaded;
 	}
 
